@@ -447,10 +447,10 @@ public class LeaderController : MonoBehaviour
 		{
 			nusers.text = userCount + " scores";
 		}
-		// Escape, which is also the Android back key, returns to the home scene.
+		// Escape, which is also the Android back key, returns to the menu scene.
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-             SceneManager.LoadScene("home");
+             SceneManager.LoadScene("work");
 		}
         
 

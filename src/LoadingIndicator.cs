@@ -48,7 +48,7 @@ public class LoadingIndicator : MonoBehaviour {
             this.quat.eulerAngles = new Vector3(0, 0, Time.time * this.speedFactor);
             // Moves the GUI origin to the screen centre plus the scaled offset, so the texture
             // rotates about its own centre.
-            this.matrix = Matrix4x4.TRS(ScreenCtrl.instance.matrixCenter - new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0) + new Vector3(this.offset.x, this.offset.y, 0) * ScreenCtrl.instance.ScaleFactor,  quat, Vector3.one);
+            this.matrix = Matrix4x4.TRS(ScreenCtrl.instance.matrixCenter + new Vector3(this.offset.x, this.offset.y, 0) * ScreenCtrl.instance.ScaleFactor,  quat, Vector3.one);
   		    GUI.matrix = this.matrix;
   		    GUI.DrawTexture(ScreenCtrl.instance.ScaledRectCenter(this.texRect), this.loadingIndicatorTex);		
         }

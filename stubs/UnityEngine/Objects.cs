@@ -139,6 +139,11 @@ namespace UnityEngine
 			return default(T);
 		}
 
+		public T[] GetComponents<T>()
+		{
+			return components.OfType<T>().ToArray();
+		}
+
 		public T AddComponent<T>() where T : Component, new()
 		{
 			return (T)AddComponent(typeof(T));
