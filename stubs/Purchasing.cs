@@ -13,9 +13,10 @@ namespace UnityEngine.Purchasing
 
 	public class Product
 	{
-		public string id { get; internal set; }
-		public ProductType type { get; internal set; }
-		public bool availableToPurchase { get; internal set; }
+		public string id { get; private set; }
+		public ProductType type { get; private set; }
+		public bool availableToPurchase { get { return true; } }
+		public Product(string id, ProductType type) { this.id = id; this.type = type; }
 	}
 
 	public class PurchaseEventArgs
@@ -46,7 +47,7 @@ namespace UnityEngine.Purchasing
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			products.Add(new Product { id = id, type = type, availableToPurchase = true });
+			products.Add(new Product(id, type));
 			return this;
 		}
 	}
