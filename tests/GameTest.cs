@@ -30,7 +30,7 @@ public abstract class GameTest : IDisposable
 		UnityEngine.Random.InitState(1);
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		Console.SetError(stderr);
 		File.Delete(database);

@@ -51,6 +51,7 @@ public class MenuTests : GameTest
 		session.Start();
 		Run("wait 2", "click Online", "wait 1");
 		Assert.Equal("Player 1", Get<Text>("Title").text);
+		UnityEngine.Random.InitState(4); // the search then picks a UK name, a code with no flag of its own
 		Run("click Striker1", "wait 0.4");
 		Assert.StartsWith("Looking for player.", Get<Text>("FindText").text);
 
@@ -58,7 +59,8 @@ public class MenuTests : GameTest
 		string opponent = PlayerPrefs.GetString("p2name"), code = PlayerPrefs.GetString("p2cc");
 		Assert.Equal("You are now playing " + opponent, Get<Text>("FindText").text);
 		Assert.Equal(opponent, Player1.p2name);
-		Assert.Equal(code == "UK" ? "XX" : code, Get<RawImage>("OpponentFlag").texture.name);
+		Assert.Equal("UK", code);
+		Assert.Equal("XX", Get<RawImage>("OpponentFlag").texture.name);
 		Run("wait 3.4");
 		Assert.False(Active("GameCanvas"));
 		Run("wait 0.2");
