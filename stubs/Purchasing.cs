@@ -6,10 +6,10 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable }
-	public enum PurchaseProcessingResult { Complete, Pending }
-	public enum PurchaseFailureReason { PurchasingUnavailable, PaymentDeclined, ProductUnavailable }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable }
+	public enum ProductType { NonConsumable }
+	public enum PurchaseProcessingResult { Complete }
+	public enum PurchaseFailureReason { PaymentDeclined, ProductUnavailable }
+	public enum InitializationFailureReason { NoProductsAvailable }
 
 	public class Product
 	{

@@ -122,8 +122,7 @@ namespace UnityEngine
 				}
 			Rigidbody.Step(Time.deltaTime);
 			foreach (MonoBehaviour b in Loop.Behaviours())
-				if (b.gameObject.activeInHierarchy && !b.destroyed)
-					Loop.Send(b, "Update");
+				Loop.Send(b, "Update");
 			foreach (Coroutine co in Loop.coroutines.ToList())
 			{
 				if (co.owner.destroyed)

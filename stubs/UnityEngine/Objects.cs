@@ -178,11 +178,7 @@ namespace UnityEngine
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 	}
 
-	public class Behaviour : Component
-	{
-	}
-
-	public class MonoBehaviour : Behaviour
+	public class MonoBehaviour : Component
 	{
 		/// <summary>Runs the routine to its first yield at once; the frame loop resumes it.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine)

@@ -100,7 +100,7 @@ namespace UnityEngine
 		public static void UnloadUnusedAssets() { }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended }
 
 	public struct Touch
 	{
@@ -110,7 +110,7 @@ namespace UnityEngine
 		public TouchPhase phase { get; set; }
 	}
 
-	public enum KeyCode { None, Escape, Space, Return }
+	public enum KeyCode { Escape }
 
 	public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }
 
@@ -184,9 +184,9 @@ namespace UnityEngine
 		}
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
-	public enum SystemLanguage { English, French, German, Italian, Spanish, Unknown }
+	public enum SystemLanguage { English, French, German, Italian, Spanish }
 
 	public static class Application
 	{
@@ -233,7 +233,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+	public enum AndroidActivityIndicatorStyle { Small = 2 }
 
 	/// <summary>The device's activity indicator: its state is only logged.</summary>
 	public static class Handheld
