@@ -34,7 +34,7 @@ public class Session
 		switch (words[0])
 		{
 			case "click":
-				Button button = Active(arg)?.GetComponent<Button>();
+				Button button = GameObject.Find(arg)?.GetComponent<Button>();
 				if (button == null)
 					output.WriteLine("no active button " + arg);
 				else if (!button.interactable)
@@ -43,7 +43,7 @@ public class Session
 					button.onClick.Invoke();
 				break;
 			case "type":
-				InputField field = Active(arg)?.GetComponent<InputField>();
+				InputField field = GameObject.Find(arg)?.GetComponent<InputField>();
 				if (field == null)
 				{
 					output.WriteLine("no active input field " + arg);
@@ -56,7 +56,7 @@ public class Session
 				Swipe(Number(arg), Number(words.Length > 2 ? words[2] : "0"));
 				break;
 			case "drag":
-				Drag(Active(arg), Number(words.Length > 2 ? words[2] : "0"), output);
+				Drag(GameObject.Find(arg), Number(words.Length > 2 ? words[2] : "0"), output);
 				break;
 			case "key":
 				if (Enum.TryParse(arg, out KeyCode key))
@@ -86,11 +86,6 @@ public class Session
 	private static float Number(string text)
 	{
 		return float.Parse(text, CultureInfo.InvariantCulture);
-	}
-
-	private static GameObject Active(string name)
-	{
-		return GameObject.Find(name);
 	}
 
 	/// <summary>Press at the screen centre, move by dx,dy over five frames, release.</summary>

@@ -59,7 +59,7 @@ namespace SimpleFirebaseUnity
 
 	public class Firebase
 	{
-		private static readonly Dictionary<string, JsonObject> memory = new Dictionary<string, JsonObject>();
+		private static readonly JsonObject memory = new JsonObject();
 		private readonly string host;
 		private readonly string[] path;
 
@@ -100,7 +100,7 @@ namespace SimpleFirebaseUnity
 				OnGetFailed?.Invoke(this, new FirebaseError(HttpStatusCode.BadRequest, "orderBy must be defined when other query parameters are defined"));
 				return;
 			}
-			JsonNode node = Node(Root(), false);
+			JsonNode node = Node(Store()[host] as JsonObject, false);
 			if (q.orderBy != null)
 			{
 				IEnumerable<KeyValuePair<string, JsonNode>> children = node is JsonObject o ? o.ToList() : new List<KeyValuePair<string, JsonNode>>();
@@ -123,11 +123,14 @@ namespace SimpleFirebaseUnity
 				OnSetFailed?.Invoke(this, new FirebaseError(HttpStatusCode.BadRequest, "Invalid key: keys must not contain . $ # [ ] or /"));
 				return;
 			}
-			JsonObject root = Root();
-			JsonObject node = (JsonObject)Node(root, true);
+			JsonObject store = Store();
+			if (store[host] == null)
+				store[host] = new JsonObject();
+			JsonObject node = (JsonObject)Node((JsonObject)store[host], true);
 			foreach (KeyValuePair<string, object> pair in values)
 				node[pair.Key] = JsonSerializer.SerializeToNode(pair.Value);
-			Save(root);
+			if (!string.IsNullOrEmpty(File()))
+				System.IO.File.WriteAllText(File(), store.ToJsonString());
 			OnSetSuccess?.Invoke(this, new DataSnapshot(node.DeepClone()));
 		}
 
@@ -147,23 +150,13 @@ namespace SimpleFirebaseUnity
 
 		private static string File() { return Environment.GetEnvironmentVariable("BASKET_FIREBASE"); }
 
-		private JsonObject Root()
+		/// <summary>Every host's tree, by host.</summary>
+		private static JsonObject Store()
 		{
 			string file = File();
 			if (string.IsNullOrEmpty(file))
-				return memory.TryGetValue(host, out JsonObject tree) ? tree : memory[host] = new JsonObject();
-			JsonObject all = System.IO.File.Exists(file) ? (JsonObject)JsonNode.Parse(System.IO.File.ReadAllText(file)) : new JsonObject();
-			return all[host] as JsonObject ?? new JsonObject();
-		}
-
-		private void Save(JsonObject root)
-		{
-			string file = File();
-			if (string.IsNullOrEmpty(file))
-				return;
-			JsonObject all = System.IO.File.Exists(file) ? (JsonObject)JsonNode.Parse(System.IO.File.ReadAllText(file)) : new JsonObject();
-			all[host] = root.DeepClone();
-			System.IO.File.WriteAllText(file, all.ToJsonString());
+				return memory;
+			return System.IO.File.Exists(file) ? (JsonObject)JsonNode.Parse(System.IO.File.ReadAllText(file)) : new JsonObject();
 		}
 	}
 

@@ -75,11 +75,12 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			List<Component> all = Loop.Objects().Where(go => go.activeInHierarchy).SelectMany(go => go.components).ToList();
+			List<BoxCollider> triggers = all.OfType<BoxCollider>().Where(b => b.isTrigger).ToList();
 			foreach (Rigidbody body in all.OfType<Rigidbody>().Where(b => !b.kinematic))
 			{
 				body.velocity.y -= 9.81f * dt;
 				body.position = body.position + body.velocity * dt;
-				foreach (BoxCollider box in all.OfType<BoxCollider>().Where(b => b.isTrigger && b.gameObject != body.gameObject))
+				foreach (BoxCollider box in triggers.Where(b => b.gameObject != body.gameObject))
 				{
 					bool nowInside = box.Contains(body.position);
 					if (nowInside && inside.Add((body, box)))
