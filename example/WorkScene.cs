@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public static class WorkScene
 {
-	public static readonly float[] BallMass = { 1f, 1.097f, 1.191f, 1.282f, 1.383f, 1.479f };
+	private static readonly float[] BallMass = { 1f, 1.097f, 1.191f, 1.282f, 1.383f, 1.479f };
 
 	public static void Build()
 	{

@@ -71,12 +71,8 @@ namespace UnityEngine
 		{
 			string scene = pendingScene;
 			pendingScene = null;
-			foreach (GameObject go in objects)
-			{
-				go.destroyed = true;
-				go.components.ForEach(c => c.destroyed = true);
-			}
-			objects.Clear();
+			foreach (GameObject go in objects.ToList())
+				Host.MarkDestroyed(go);
 			coroutines.Clear();
 			destroyQueue.Clear();
 			building = true;
