@@ -140,10 +140,10 @@ public class Player1 : MonoBehaviour {
         }
         scp = 0;
         // In one-player games the opponent has a half chance of getting a random ball index 0 to
-        // 5; mali2 also scales p2mult in ResetBall.
+        // 5 (else 0); two-player games keep player 2's pick. mali2 also scales p2mult in ResetBall.
         if (nplayer == 1 && Random.Range(0,2) == 0)
             mali2 = Random.Range(0,6);
-        else mali2 = 0;
+        else if (nplayer == 1) mali2 = 0;
         a = GameObject.Find("Player1").GetComponent<AudioSource>();
         for (int i = 0;i < 6;i++) {
             scs1[i] = 0;

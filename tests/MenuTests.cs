@@ -72,14 +72,18 @@ public class MenuTests : GameTest
 	public void TwoPlayersBothPickAStriker()
 	{
 		session.Start();
-		Run("wait 2", "click TwoPlayers", "wait 1", "click Striker2", "wait 1.4");
+		Run("wait 2", "click TwoPlayers", "wait 1", "click Striker1", "wait 1.4");
 		Assert.False(Active("Strikers"));
 		Run("wait 0.2");
 		Assert.Equal("Player 2", Get<Text>("Title").text);
-		Run("click Striker1");
-		Assert.Equal(1, Player1.mali);
+		Run("click Striker2");
 		Assert.Equal("Player 1 Throws", GameObject.Find("GameCanvas").transform.Find("P1Text").GetComponent<Text>().text);
 		Assert.Equal("Player 2 Throws", GameObject.Find("GameCanvas").transform.Find("P2Text").GetComponent<Text>().text);
+		Assert.True(WaitFor(() => Active("P1Text")));
+		Assert.True(Active("Ball1") && !Active("Ball2"));
+		HumanThrow(-69);
+		Assert.True(WaitFor(() => Active("P2Text")));
+		Assert.True(Active("Ball2") && !Active("Ball1"));
 	}
 
 	[Fact]
