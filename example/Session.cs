@@ -122,7 +122,8 @@ public class Session
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
-	/// <summary>Every active Text (with its object's path), image, sprite and button, then the GUI draws of the last frame.</summary>
+	/// <summary>Every active Text (with its object's path), image, sprite and button, where the ball, the hoop and
+	/// the board's list are, then the GUI draws of the last frame.</summary>
 	public static void Show(TextWriter output)
 	{
 		foreach (GameObject go in Host.SceneObjects().Where(o => o.activeInHierarchy))
@@ -143,6 +144,11 @@ public class Session
 			Button button = go.GetComponent<Button>();
 			if (button != null)
 				output.WriteLine(path + ": [button" + (button.interactable ? "]" : ", disabled]"));
+			if (go.GetComponent<Rigidbody>() != null || go.name == "Hoop")
+				output.WriteLine(path + " at " + go.transform.position);
+			ScrollRect scroll = go.GetComponent<ScrollRect>();
+			if (scroll != null)
+				output.WriteLine(PathOf(scroll.content) + " at y " + scroll.content.localPosition.y);
 		}
 		foreach (string draw in Host.guiDraws)
 			output.WriteLine("GUI " + draw);
