@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>Country detection in scene "work", against the GeoServer stand-in on a port of its own.</summary>
 public class CountryTests : GameTest
 {
-	private readonly GeoServer server = new GeoServer(0, "DE", 52.52f, 13.4f);
+	private readonly GeoServer server = new GeoServer(0, "JP", 35.68f, 139.69f);
 
 	public CountryTests()
 	{
@@ -43,22 +43,22 @@ public class CountryTests : GameTest
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
 		Detect();
 		Assert.True(CountryDetection.success);
-		Assert.Equal("DE", CountryDetection.countryCode);
-		Assert.Equal("DE", Get<RawImage>("PlayerFlag").texture.name);
-		Assert.Equal("DEGermany", PlayerPrefs.GetString("CountryCode"));
-		Assert.Equal(1, Logged("CountryCode from IP: DE"));
+		Assert.Equal("JP", CountryDetection.countryCode);
+		Assert.Equal("JP", Get<RawImage>("PlayerFlag").texture.name);
+		Assert.Equal("JPJapan", PlayerPrefs.GetString("CountryCode"));
+		Assert.Equal(1, Logged("CountryCode from IP: JP"));
 	}
 
 	[Fact]
 	public void TheDevicePositionIsReverseGeocoded()
 	{
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
-		Environment.SetEnvironmentVariable("BASKET_LOCATION", "52.52,13.4");
+		Environment.SetEnvironmentVariable("BASKET_LOCATION", "35.68,139.69");
 		Detect();
-		Assert.Equal("DE", CountryDetection.countryCode);
-		Assert.Equal("Germany", CountryDetection.countryName);
+		Assert.Equal("JP", CountryDetection.countryCode);
+		Assert.Equal("Japan", CountryDetection.countryName);
 		Assert.Equal(0, Logged("CountryCode from IP"));
-		Assert.Equal(1, Logged("geocode/json?latlng=52.52,13.4"));
+		Assert.Equal(1, Logged("geocode/json?latlng=35.68,139.69"));
 	}
 
 	[Fact]
