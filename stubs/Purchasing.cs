@@ -14,9 +14,8 @@ namespace UnityEngine.Purchasing
 	public class Product
 	{
 		public string id { get; private set; }
-		public ProductType type { get; private set; }
 		public bool availableToPurchase { get { return true; } }
-		public Product(string id, ProductType type) { this.id = id; this.type = type; }
+		public Product(string id) { this.id = id; }
 	}
 
 	public class PurchaseEventArgs
@@ -47,7 +46,7 @@ namespace UnityEngine.Purchasing
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			products.Add(new Product(id, type));
+			products.Add(new Product(id));
 			return this;
 		}
 	}

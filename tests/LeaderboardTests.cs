@@ -84,7 +84,6 @@ public class LeaderboardTests : GameTest
 	public void AZeroScoreIsNotUploadedFriendsIsEmptyAndBackKeysReturnToTheMenu()
 	{
 		OpenBoard(0);
-		PlayerPrefs.SetInt("p2score", 0);
 		Run("wait 0.2");
 		Assert.Equal(new[] { "Bob" }, Rows("Name"));
 		Run("click Friends", "wait 0.1");

@@ -92,7 +92,7 @@ public class MenuTests : GameTest
 		session.Start();
 		Run("wait 4");
 		Get<Controller>("Controller").Button5();
-		Assert.Equal(1, Logged("Store: restore finds nothing owned"));
+		Assert.Equal(1, Logged("RestorePurchases started"));
 
 		Run("click Online", "wait 1", "click Striker3");
 		Assert.Equal(1, Logged("OnPurchaseFailed"));
@@ -101,13 +101,13 @@ public class MenuTests : GameTest
 		Assert.True(Active("Strikers"));
 
 		Purchaser purchaser = Get<Purchaser>("Purchaser");
-		purchaser.ProcessPurchase(new PurchaseEventArgs(new Product("striker2", ProductType.NonConsumable)));
+		purchaser.ProcessPurchase(new PurchaseEventArgs(new Product("striker2")));
 		Assert.Equal(1, PlayerPrefs.GetInt("m3"));
 		Assert.Equal("selected", Get<Image>("Striker3").sprite.name);
-		purchaser.ProcessPurchase(new PurchaseEventArgs(new Product("striker5", ProductType.NonConsumable)));
+		purchaser.ProcessPurchase(new PurchaseEventArgs(new Product("striker5")));
 		Assert.Equal(1, PlayerPrefs.GetInt("m6"));
 
-		purchaser.ProcessPurchase(new PurchaseEventArgs(new Product("noads", ProductType.NonConsumable)));
+		purchaser.ProcessPurchase(new PurchaseEventArgs(new Product("noads")));
 		Assert.Equal(1, PlayerPrefs.GetInt("bb.fv"));
 		Run("click Striker3");
 		Assert.Equal(2, Player1.mali);

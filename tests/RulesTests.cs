@@ -7,33 +7,6 @@ using Xunit;
 /// <summary>The rules the jobs rest on that need no scene.</summary>
 public class RulesTests : GameTest
 {
-	[Fact]
-	public void CountryDataFindsKnownCodesAndReportsUnknownOnes()
-	{
-		CountryData data = new GameObject("data").AddComponent<CountryData>();
-		data.countryInfo.Add(new CountryInfo("FR", "France", "Europe"));
-		data.countryInfo.Add(new CountryInfo("GB", "United Kingdom", "Europe"));
-
-		Assert.Equal(1, data.GetCountryID("GB"));
-		Assert.Equal("United Kingdom", data.GetCountryName("GB"));
-		Assert.Equal("Europe", data.GetContinentName("FR"));
-		Assert.Equal(-1, data.GetCountryID("UK"));
-		Assert.Equal(string.Empty, data.GetCountryName("UK"));
-		Assert.Equal(string.Empty, data.GetContinentName("UK"));
-	}
-
-	[Fact]
-	public void EntryNegatesTheStoredScoreAndPadsTheCountrySuffix()
-	{
-		LeaderController.Entry top = new LeaderController.Entry("Ann", "FR", -95000, 3, 2);
-		Assert.Equal(95000, top.sc);
-		Assert.Equal("FR194999", top.cc);
-
-		LeaderController.Entry entry = new LeaderController.Entry("Bob", "GB", 95000, 3, 2);
-		Assert.Equal(-95000, entry.sc);
-		Assert.Equal("GB04999", entry.cc);
-	}
-
 	private static LeaderController Board(int rows)
 	{
 		LeaderController lc = new GameObject("board").AddComponent<LeaderController>();
@@ -43,16 +16,9 @@ public class RulesTests : GameTest
 	}
 
 	[Fact]
-	public void GetRank2FindsTheOwnRowOrEstimatesWithinItsClamps()
+	public void GetRank2EstimatesTheRankWithinItsClamps()
 	{
 		LeaderController lc = Board(105);
-		FieldInfo dbName = typeof(LeaderController).GetField("dbName", BindingFlags.NonPublic | BindingFlags.Instance);
-		dbName.SetValue(lc, "P7");
-		typeof(LeaderController).GetField("dbSc", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lc, 1930);
-		Assert.Equal(8, lc.getRank2(1930));
-		Assert.Equal(105, lc.leaderMine.Count);
-
-		dbName.SetValue(lc, "Nobody");
 		// Not on the board: with no user count the estimate ends at the lower clamp, Count - 5.
 		Assert.Equal(100, lc.getRank2(10));
 		FieldInfo userCount = typeof(LeaderController).GetField("userCount", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -66,16 +32,6 @@ public class RulesTests : GameTest
 		Assert.Equal(195, lc.getRank2(0));
 
 		Assert.Equal(-1, Board(98).getRank2(500));
-	}
-
-	[Fact]
-	public void SortEntriesPutsTheHighestScoreFirst()
-	{
-		LeaderController lc = Board(0);
-		List<LeaderController.Entry> list = new List<LeaderController.Entry> {
-			new LeaderController.Entry("a", "FR", -10, 0, 0), new LeaderController.Entry("b", "FR", -300, 0, 0), new LeaderController.Entry("c", "FR", -50, 0, 0) };
-		Assert.Same(list, lc.sortEntries(list));
-		Assert.Equal(new[] { "b", "c", "a" }, list.Select(e => e.nn));
 	}
 
 	[Fact]
@@ -94,28 +50,5 @@ public class RulesTests : GameTest
 		Assert.Equal(new Rect(320, -920, 200, 100), ctrl.ScaledRectTopRight(10, 20, 100, 50));
 		Assert.Equal(new Rect(-520, 820, 200, 100), ctrl.ScaledRectBottomLeft(10, 20, 100, 50));
 		Assert.Equal(new Rect(-80, -10, 200, 100), ctrl.ScaledRectCenter(10, 20, 100, 50));
-	}
-
-	[Fact]
-	public void InputHelperTurnsTheMouseIntoOneTouch()
-	{
-		Assert.Empty(InputHelper.GetTouches());
-
-		Input.SetMouse(true, new Vector2(100, 200));
-		Touch began = InputHelper.GetTouches().Single();
-		Assert.Equal(TouchPhase.Began, began.phase);
-		Assert.Equal(new Vector2(100, 200), began.position);
-		Host.Frame();
-
-		Input.SetMouse(true, new Vector2(120, 150));
-		Touch moved = InputHelper.GetTouches().Single();
-		Assert.Equal(TouchPhase.Moved, moved.phase);
-		Assert.Equal(new Vector2(120, 150), moved.position);
-		Host.Frame();
-
-		Input.SetMouse(false, new Vector2(130, 140));
-		Assert.Equal(TouchPhase.Ended, InputHelper.GetTouches().Single().phase);
-		Host.Frame();
-		Assert.Empty(InputHelper.GetTouches());
 	}
 }

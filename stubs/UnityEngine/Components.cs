@@ -36,13 +36,12 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 		public bool isTrigger;
 
 		internal bool Contains(Vector3 p)
 		{
-			Vector3 d = p - (transform.position + center);
+			Vector3 d = p - transform.position;
 			return System.Math.Abs(d.x) <= size.x / 2 && System.Math.Abs(d.y) <= size.y / 2 && System.Math.Abs(d.z) <= size.z / 2;
 		}
 	}

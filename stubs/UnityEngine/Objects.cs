@@ -29,7 +29,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Object other ? this == other : o is null && destroyed; }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public static implicit operator bool(Object o) { return o != null; }
 
 		/// <summary>Takes effect at the end of the frame.</summary>
 		public static void Destroy(Object obj)
@@ -117,7 +116,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
-		public GameObject gameObject { get { return this; } }
 
 		public bool activeInHierarchy
 		{
@@ -240,7 +238,7 @@ namespace UnityEngine
 		/// <summary>Rotation is kept as Euler angles; a parent's rotation and scale do not carry over to its children.</summary>
 		public Vector3 eulerAngles;
 
-		public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+		public Transform parent { get { return parentTransform; } }
 
 		/// <summary>Keeps the local position, so the object moves with its new parent.</summary>
 		public void SetParent(Transform newParent)

@@ -157,7 +157,7 @@ namespace UnityEngine
 		private static bool held, down, up;
 		private static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		public static Vector3 mousePosition { get; private set; }
-		public static Touch[] touches { get; set; } = new Touch[0];
+		public static Touch[] touches { get; } = new Touch[0];
 		public static LocationService location { get; } = new LocationService();
 
 		public static bool GetMouseButton(int button) { return button == 0 && held; }

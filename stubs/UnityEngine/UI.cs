@@ -86,15 +86,13 @@ namespace UnityEngine.UI
 	public class ScrollRect : MonoBehaviour
 	{
 		public RectTransform content;
-		public bool horizontal = false;
-		public bool vertical = true;
 
 		public void OnBeginDrag(PointerEventData eventData) { }
 
-		/// <summary>Moves the content with the drag along the axes the view scrolls on.</summary>
+		/// <summary>Moves the content with the drag; the view scrolls vertically.</summary>
 		public void OnDrag(PointerEventData eventData)
 		{
-			content.anchoredPosition = content.anchoredPosition + new Vector2(horizontal ? eventData.delta.x : 0, vertical ? eventData.delta.y : 0);
+			content.anchoredPosition = content.anchoredPosition + new Vector2(0, eventData.delta.y);
 		}
 
 		public void OnEndDrag(PointerEventData eventData) { }
