@@ -896,9 +896,8 @@ public class Controller : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A table with "Rank"+table set opens the second button group; otherwise BuyTable marks
-	/// "m"+table unlocked directly. BuyTable indexes SButton[t-3], so table must be 3..6 on this
-	/// path.
+	/// A table with "Rank"+table set opens the second button group; otherwise the table's purchase
+	/// starts, as with the buy button.
 	/// </summary>
 	public void Button0() {
 		if (PlayerPrefs.GetInt("Rank" + table,0)==1) {
@@ -906,7 +905,7 @@ public class Controller : MonoBehaviour {
 			bstep = 20;
 		}
 		else {
-			BuyTable (table);
+			BuyT ();
 			}
 		return;
 	}

@@ -119,7 +119,8 @@ public class MenuTests : GameTest
 	public void TablesWrapAndLockedOnesOfferTheirPurchase()
 	{
 		session.Start();
-		Run("wait 2", "click TablesMinus");
+		Run("wait 2", "click Button0", "click TablesMinus");
+		Assert.Equal(1, Logged("Store: purchase of noads not paid"));
 		Assert.True(Active("Table5"));
 		Assert.True(Active("BuyTable"));
 		Assert.False(Active("StartTable"));
@@ -131,7 +132,8 @@ public class MenuTests : GameTest
 		Run("click TablesPlus");
 		Assert.True(Active("StartTable"));
 		Run("click TablesPlus", "click TablesPlus", "click Button0");
-		Assert.Equal(1, PlayerPrefs.GetInt("m3"));
+		Assert.Equal(0, PlayerPrefs.GetInt("m3"));
+		Assert.Equal(2, Logged("OnPurchaseFailed"));
 	}
 
 	[Fact]
