@@ -278,10 +278,15 @@ public class CountryDetection : MonoBehaviour
                 Debug.Log(gpswww.text);
 
                 var N = JSON.Parse(gpswww.text);
-                // Takes the sixth address component of the first result as the country; this
-                // depends on the position of that field in the response, and missing entries give
-                // an empty Value, which becomes "XX".
-                var country = N["results"][0]["address_components"][5]["short_name"].Value;
+                // Takes the first result's address component whose first type is "country"; with
+                // none, the empty name becomes "XX".
+                JSONNode components = N["results"][0]["address_components"];
+                string country = string.Empty;
+                for (int i = 0; i < components.Count; i++)
+                {
+                    if (components[i]["types"][0].Value == "country")
+                        country = components[i]["short_name"].Value;
+                }
                 if (country.Length >= 2)
                 {
                     CountryDetection.countryCode = country.Substring(0, 2);

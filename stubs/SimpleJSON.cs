@@ -29,6 +29,12 @@ namespace SimpleJSON
 			}
 		}
 
+		/// <summary>The number of elements of an array; 0 for anything else.</summary>
+		public int Count
+		{
+			get { return present && element.ValueKind == JsonValueKind.Array ? element.GetArrayLength() : 0; }
+		}
+
 		public string Value
 		{
 			get
