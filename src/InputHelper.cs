@@ -10,10 +10,9 @@ public class InputHelper:MonoBehaviour {
 
 	public static List<Touch> GetTouches() {
 		List<Touch> t = new List<Touch>();
-		// A new TouchCreator is made every call, so the previous position is lost and
-		// deltaPosition on Moved and Ended equals the full mouse position, not the motion since
-		// last frame.
-		lastFakeTouch = new TouchCreator();
+		// The TouchCreator is kept while the button is held, so deltaPosition on Moved and Ended
+		// is the motion since the last call.
+		if (lastFakeTouch == null) lastFakeTouch = new TouchCreator();
 		
 		if(Input.GetMouseButtonDown(0)) {
 			lastFakeTouch.phase = TouchPhase.Began;

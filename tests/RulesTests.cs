@@ -35,6 +35,17 @@ public class RulesTests : GameTest
 	}
 
 	[Fact]
+	public void AHeldMouseGivesTouchesThatMoveByTheMotionSinceTheLastFrame()
+	{
+		Input.SetMouse(true, new Vector2(100, 200));
+		Assert.Equal(TouchPhase.Began, InputHelper.GetTouches()[0].phase);
+		Input.SetMouse(true, new Vector2(110, 180));
+		Assert.Equal(new Vector2(10, -20), InputHelper.GetTouches()[0].deltaPosition);
+		Input.SetMouse(false, new Vector2(115, 180));
+		Assert.Equal(new Vector2(5, 0), InputHelper.GetTouches()[0].deltaPosition);
+	}
+
+	[Fact]
 	public void ScreenCtrlPicksTheLevelFromDpiAndScalesRects()
 	{
 		Screen.dpi = 160;
