@@ -406,10 +406,10 @@ public class LeaderController : MonoBehaviour
         Dictionary<string, object> dict = new Dictionary<string, object>();
         Dictionary<string, object> keyVal = new Dictionary<string, object>();
         keyVal["n"] = name;
-        // All values are stored as strings. s holds the negated score and c holds the country plus
-        // 99999 - score, so score 612 in FR gives s "-612" and c "FR99387"; readers negate s back
-        // and order country queries on c.
-        keyVal["s"] = string.Empty + -score;
+        // s holds the negated score as a number, so the top-scores query orders it by value; the
+        // others are strings. c holds the country plus 99999 - score, so score 612 in FR gives s
+        // -612 and c "FR99387"; readers negate s back and order country queries on c.
+        keyVal["s"] = -score;
         keyVal["c"] = cc + (99999 - score).ToString();
         keyVal["p"] = string.Empty + played;
         keyVal["w"] = string.Empty + won;

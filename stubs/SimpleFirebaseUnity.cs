@@ -1,11 +1,12 @@
 // Stand-in for the Firebase realtime-database client (SimpleFirebaseUnity) and for the database
 // behind it: one JSON tree per host, in memory, or in the file that BASKET_FIREBASE names. Requests
 // run strictly in order, one a frame, so a reply never arrives inside the method that asked for it.
-// Queries order a node's children by one child's value (strings compare ordinally, as the database
-// compares strings). An update merges the given children into the node and is reported through the
+// Queries order a node's children by one child's value as the database does: children without it
+// first, then numbers by value, then strings compared ordinally. An update merges the given children into the node and is reported through the
 // Set events; a key the database forbids fails it.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -108,12 +109,21 @@ namespace SimpleFirebaseUnity
 				children = children.Where(p => (q.startAt == null || string.CompareOrdinal(value(p), q.startAt) >= 0)
 					&& (q.endAt == null || (value(p) != null && string.CompareOrdinal(value(p), q.endAt) <= 0))
 					&& (q.equalTo == null || value(p) == q.equalTo))
-					.OrderBy(p => value(p), StringComparer.Ordinal).ThenBy(p => p.Key, StringComparer.Ordinal);
+					.OrderBy(p => NumberOrder(p.Value, q.orderBy)).ThenBy(p => value(p), StringComparer.Ordinal).ThenBy(p => p.Key, StringComparer.Ordinal);
 				if (q.limitToFirst >= 0)
 					children = children.Take(q.limitToFirst);
 				node = new JsonObject(children.Select(p => new KeyValuePair<string, JsonNode>(p.Key, p.Value.DeepClone())));
 			}
 			OnGetSuccess?.Invoke(this, new DataSnapshot(node?.DeepClone()));
+		}
+
+		/// <summary>Where a child's value sorts: missing first, a number by its value, anything else after the numbers.</summary>
+		private static double NumberOrder(JsonNode child, string key)
+		{
+			JsonValue value = child is JsonObject ? child[key] as JsonValue : null;
+			if (value == null)
+				return double.NegativeInfinity;
+			return value.GetValueKind() == JsonValueKind.Number ? double.Parse(value.ToJsonString(), CultureInfo.InvariantCulture) : double.PositiveInfinity;
 		}
 
 		internal void Update(Dictionary<string, object> values)

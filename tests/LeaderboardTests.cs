@@ -49,12 +49,18 @@ public class LeaderboardTests : GameTest
 		Get<ScreenCtrl>("ScreenCtrl").showDebugInfo = true;
 		Assert.Contains("GUI label \"1080x1920px @ 320.00 dpi\"", Run("wait 0.1", "show"));
 
-		Run("click Back", "wait 3.5");
+		// 105 scores of 5 fill the 105 rows asked for if -5 sorts as text, before Alice's -500.
+		LeaderController board = Get<LeaderController>("LeaderController");
+		for (int i = 0; i < 105; i++)
+			board.AddScore("low" + i, "Low", "FR", 5, 1, 0);
+		Run("wait 2", "click Back", "wait 3.5");
 		Controller menu = Get<Controller>("Controller");
 		int opened = Logged("leader");
 		menu.Button4();
 		menu.Button4();
 		Assert.Equal(opened + 1, Logged("leader"));
+		Run("wait 2");
+		Assert.Equal(new[] { "Bob", "Alice", "Low" }, Rows("Name").Take(3));
 	}
 
 	[Fact]
