@@ -407,10 +407,10 @@ public class LeaderController : MonoBehaviour
         Dictionary<string, object> keyVal = new Dictionary<string, object>();
         keyVal["n"] = name;
         // s holds the negated score as a number, so the top-scores query orders it by value; the
-        // others are strings. c holds the country plus 99999 - score, so score 612 in FR gives s
-        // -612 and c "FR99387"; readers negate s back and order country queries on c.
+        // others are strings. c holds the country plus 99999 - score in five digits, so score 612
+        // in FR gives s -612 and c "FR99387"; readers negate s back and order country queries on c.
         keyVal["s"] = -score;
-        keyVal["c"] = cc + (99999 - score).ToString();
+        keyVal["c"] = cc + (99999 - score).ToString("D5");
         keyVal["p"] = string.Empty + played;
         keyVal["w"] = string.Empty + won;
         dict[id] = keyVal;
