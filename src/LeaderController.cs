@@ -183,7 +183,7 @@ public class LeaderController : MonoBehaviour
             switch (UnityEngine.Random.Range(0, 3))
             {
                 case 0:
-                    c = (char)((int)'0' + UnityEngine.Random.Range(0, 29));
+                    c = (char)((int)'0' + UnityEngine.Random.Range(0, 10));
                     break;
                 case 1:
                     c = (char)((int)'a' + UnityEngine.Random.Range(0, 26));
