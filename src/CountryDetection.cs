@@ -253,7 +253,7 @@ public class CountryDetection : MonoBehaviour
         {
             Debug.Log("lng: " + this.lng + ", lat: " + this.lat);
 
-            string gpsURL = "http://maps.googleapis.com/maps/api/geocode/json?latlng=" + this.lat + "," + this.lng + "&sensor=false";
+            string gpsURL = "http://maps.googleapis.com/maps/api/geocode/json?latlng=" + this.lat.ToString(CultureInfo.InvariantCulture) + "," + this.lng.ToString(CultureInfo.InvariantCulture) + "&sensor=false";
             Debug.Log(gpsURL);
             WWW gpswww = new WWW(gpsURL);
             float gpswwwStartTime = Time.time;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -54,6 +55,7 @@ public class CountryTests : GameTest
 	{
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
 		Environment.SetEnvironmentVariable("BASKET_LOCATION", "35.68,139.69");
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Detect();
 		Assert.Equal("JP", CountryDetection.countryCode);
 		Assert.Equal("Japan", CountryDetection.countryName);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -21,6 +22,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Console.SetError(log);
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Environment.SetEnvironmentVariable("BASKET_FIREBASE", database);
 		Environment.SetEnvironmentVariable("BASKET_LOCATION", null);
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
