@@ -377,6 +377,8 @@ public class LeaderController : MonoBehaviour
         pRank = getRank2(score);
 		if (score == 0 || pRank == -1)
 		{
+			// allScores runs only once the current view counts as drawn.
+			uiDone = true;
 			allScores();
 			return;
 		}

@@ -92,6 +92,9 @@ public class LeaderboardTests : GameTest
 		OpenBoard(0);
 		Run("wait 0.2");
 		Assert.Equal(new[] { "Bob" }, Rows("Name"));
+		// With no score of the player's own, My position shows the whole board.
+		Run("click MyPosition", "wait 0.1");
+		Assert.Equal(new[] { "Bob" }, Rows("Name"));
 		Run("click Friends", "wait 0.1");
 		Assert.Empty(Rows("Name"));
 		Run("key Escape", "wait 0.1");
