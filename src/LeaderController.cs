@@ -1030,6 +1030,10 @@ public class LeaderController : MonoBehaviour
     private void GetFailHandler(Firebase sender, FirebaseError err)
     {
         Debug.Log("[ERR] Get from key: <" + sender.FullKey + ">,  " + err.Message + " (" + (int)err.Status + ")");
+        // A failed read ends its load like an empty reply, so Update draws the view, hides the
+        // spinner and the view buttons unlock.
+        dbDone = true;
+        ccDone = true;
     }
 
     //***************************************************

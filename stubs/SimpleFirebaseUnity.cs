@@ -2,8 +2,9 @@
 // behind it: one JSON tree per host, in memory, or in the file that BASKET_FIREBASE names. Requests
 // run strictly in order, one a frame, so a reply never arrives inside the method that asked for it.
 // Queries order a node's children by one child's value as the database does: children without it
-// first, then numbers by value, then strings compared ordinally. An update merges the given children into the node and is reported through the
-// Set events; a key the database forbids fails it.
+// first, then numbers by value, then strings compared ordinally. An update merges the given
+// children into the node and is reported through the Set events; a key the database forbids fails
+// it. With the internet unreachable, every request fails.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -96,6 +97,11 @@ namespace SimpleFirebaseUnity
 
 		internal void Get(FirebaseParam q)
 		{
+			if (Application.internetReachability == NetworkReachability.NotReachable)
+			{
+				OnGetFailed?.Invoke(this, new FirebaseError((HttpStatusCode)0, "No internet connection"));
+				return;
+			}
 			if (q.orderBy == null && (q.startAt != null || q.endAt != null || q.equalTo != null || q.limitToFirst >= 0))
 			{
 				OnGetFailed?.Invoke(this, new FirebaseError(HttpStatusCode.BadRequest, "orderBy must be defined when other query parameters are defined"));
@@ -128,6 +134,11 @@ namespace SimpleFirebaseUnity
 
 		internal void Update(Dictionary<string, object> values)
 		{
+			if (Application.internetReachability == NetworkReachability.NotReachable)
+			{
+				OnSetFailed?.Invoke(this, new FirebaseError((HttpStatusCode)0, "No internet connection"));
+				return;
+			}
 			if (values.Keys.Any(k => k.IndexOfAny(".$#[]/".ToCharArray()) >= 0))
 			{
 				OnSetFailed?.Invoke(this, new FirebaseError(HttpStatusCode.BadRequest, "Invalid key: keys must not contain . $ # [ ] or /"));

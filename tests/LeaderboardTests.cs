@@ -69,7 +69,10 @@ public class LeaderboardTests : GameTest
 		OpenBoard();
 		Run("click ByCountry", "click MyPosition");
 		Assert.Equal(0, Logged("byCountry") + Logged("myPosition"));
-		Run("wait 0.2", "click ByCountry", "wait 0.2");
+		// A read that fails offline still ends its load.
+		Run("wait 0.2", "net off", "click ByCountry", "wait 0.2");
+		Assert.False(Active("Loading"));
+		Run("net on", "click ByCountry", "wait 0.2");
 		Assert.Equal(new[] { "Alice" }, Rows("Name"));
 		Assert.True(Active("MarkCountry"));
 
