@@ -229,15 +229,17 @@ public class CountryDetection : MonoBehaviour
             maxWait--;
         }
 
-        if (maxWait < 1)
+        if (Input.location.status == LocationServiceStatus.Initializing)
         {
             Debug.Log("LocationService timed out");
+            Input.location.Stop();
             yield break;
         }
 
         if (Input.location.status == LocationServiceStatus.Failed)
         {
             Debug.Log("Unable to determine device location");
+            Input.location.Stop();
             yield break;
         }
 
