@@ -326,7 +326,7 @@ public class CountryDetection : MonoBehaviour
             Debug.Log(www.error);
         }
 
-        if (www.isDone == true && www.error == null && www.text != null)
+        if (www.isDone == true && www.error == null && www.text != null && www.text.IndexOf("countryCode") >= 0)
         {
             // Skips the key name (11 characters) plus the three characters of quote, colon and
             // quote to reach the two-letter value, e.g. "countryCode":"GB".
