@@ -1030,6 +1030,7 @@ public class Controller : MonoBehaviour {
 			if (PlayerPrefs.GetInt ("m" + 4, 0) == 1) {
 
 				if (mstep == 3) {
+					mains.SetActive(false);
 					Player1.mali = 3;
 					if (Player1.nplayer == 2) {
 						t2p = Time.time;
