@@ -570,6 +570,8 @@ public class Player1 : MonoBehaviour {
     }
 
     public void loadInter(){
+        // The ad being replaced is destroyed, which releases it and its handlers.
+        if (interstitial != null) interstitial.Destroy();
         interstitial = new InterstitialAd(interid);
         interstitial.OnAdFailedToLoad += InterOnAdFailedToLoad;
         interstitial.OnAdLoaded += InterOnAdLoaded;

@@ -36,6 +36,15 @@ namespace GoogleMobileAds.Api
 
 		public bool IsLoaded() { return loaded; }
 
+		/// <summary>Releases the ad: it is no longer loaded and raises no more events.</summary>
+		public void Destroy()
+		{
+			loaded = false;
+			OnAdLoaded = null;
+			OnAdFailedToLoad = null;
+			OnAdClosed = null;
+		}
+
 		public void Show()
 		{
 			Debug.Log("Interstitial shown: " + adUnitId);
