@@ -111,11 +111,12 @@ namespace SimpleFirebaseUnity
 			if (q.orderBy != null)
 			{
 				IEnumerable<KeyValuePair<string, JsonNode>> children = node is JsonObject o ? o.ToList() : new List<KeyValuePair<string, JsonNode>>();
-				Func<KeyValuePair<string, JsonNode>, string> value = p => p.Value is JsonObject c && c[q.orderBy] is JsonValue v ? v.ToString() : null;
+				Func<KeyValuePair<string, JsonNode>, JsonValue> child = p => p.Value is JsonObject ? p.Value[q.orderBy] as JsonValue : null;
+				Func<KeyValuePair<string, JsonNode>, string> value = p => child(p)?.ToString();
 				children = children.Where(p => (q.startAt == null || string.CompareOrdinal(value(p), q.startAt) >= 0)
 					&& (q.endAt == null || (value(p) != null && string.CompareOrdinal(value(p), q.endAt) <= 0))
 					&& (q.equalTo == null || value(p) == q.equalTo))
-					.OrderBy(p => NumberOrder(p.Value, q.orderBy)).ThenBy(p => value(p), StringComparer.Ordinal).ThenBy(p => p.Key, StringComparer.Ordinal);
+					.OrderBy(p => NumberOrder(child(p))).ThenBy(p => value(p), StringComparer.Ordinal).ThenBy(p => p.Key, StringComparer.Ordinal);
 				if (q.limitToFirst >= 0)
 					children = children.Take(q.limitToFirst);
 				node = new JsonObject(children.Select(p => new KeyValuePair<string, JsonNode>(p.Key, p.Value.DeepClone())));
@@ -124,9 +125,8 @@ namespace SimpleFirebaseUnity
 		}
 
 		/// <summary>Where a child's value sorts: missing first, a number by its value, anything else after the numbers.</summary>
-		private static double NumberOrder(JsonNode child, string key)
+		private static double NumberOrder(JsonValue value)
 		{
-			JsonValue value = child is JsonObject ? child[key] as JsonValue : null;
 			if (value == null)
 				return double.NegativeInfinity;
 			return value.GetValueKind() == JsonValueKind.Number ? double.Parse(value.ToJsonString(), CultureInfo.InvariantCulture) : double.PositiveInfinity;
