@@ -19,7 +19,8 @@ namespace UnityEngine
 		internal static bool building;
 		private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
-		internal static List<GameObject> Objects() { return objects.Where(go => !go.destroyed).ToList(); }
+		/// <summary>A copy of the live objects; destroying one removes it from the list.</summary>
+		internal static List<GameObject> Objects() { return new List<GameObject>(objects); }
 
 		internal static IEnumerable<MonoBehaviour> Behaviours()
 		{
