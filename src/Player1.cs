@@ -269,10 +269,9 @@ public class Player1 : MonoBehaviour {
                     thrown = true;
                     body.isKinematic = false;
                     guide.gameObject.SetActive(false);
-                    // 0.017453292 converts degrees to radians. Horizontal force is 65-1.6*dy along
-                    // the guide's heading and upward force 80-5.5*dy; for dy -20 that is 97 and
-                    // 190.
-                    body.AddForce((65f-dy*1.6f) * Mathf.Sin(0.017453292f * guide.eulerAngles.y), 80f - dy * 5.5f, (65f-dy*1.6f) * Mathf.Cos(0.017453292f * guide.eulerAngles.y));
+                    // Horizontal force is 65-1.6*dy along the guide's heading and upward force
+                    // 80-5.5*dy; for dy -20 that is 97 and 190.
+                    body.AddForce((65f-dy*1.6f) * Mathf.Sin(Mathf.Deg2Rad * guide.eulerAngles.y), 80f - dy * 5.5f, (65f-dy*1.6f) * Mathf.Cos(Mathf.Deg2Rad * guide.eulerAngles.y));
                     follow = true;
                 }
                 touching = false;
@@ -291,7 +290,7 @@ public class Player1 : MonoBehaviour {
                         body.isKinematic = false;
                         guide.gameObject.SetActive(false);
 
-                        body.AddForce((65f-dy*1.6f) * Mathf.Sin(0.017453292f * guide.eulerAngles.y), 80f - dy * 5.5f, (65f-dy*1.6f) * Mathf.Cos(0.017453292f * guide.eulerAngles.y));
+                        body.AddForce((65f-dy*1.6f) * Mathf.Sin(Mathf.Deg2Rad * guide.eulerAngles.y), 80f - dy * 5.5f, (65f-dy*1.6f) * Mathf.Cos(Mathf.Deg2Rad * guide.eulerAngles.y));
                         follow = true;
                     }
                 }else if (!shootp2 && Random.Range(0,6) == 0 && Mathf.Abs(Mathf.Abs(dx) - Mathf.Abs(p2dx)) < 2 && Mathf.Abs(Mathf.Abs(dy)-Mathf.Abs(p2dy))<1.5f) {
