@@ -272,7 +272,7 @@ public class Controller : MonoBehaviour {
 		// A missing or empty saved name becomes "Guest" plus five random digits, e.g.
 		// "Guest40718"; Random.Range(0,10) excludes 10, so each digit is 0..9.
 		if (PlayerPrefs.GetString("name", string.Empty) == string.Empty) {
-			string sname = "Guest"+Random.Range(0,10)+Random.Range(0,10)+Random.Range(0,10)+Random.Range(0,10)+Random.Range(0,10);;
+			string sname = "Guest"+Random.Range(0,10)+Random.Range(0,10)+Random.Range(0,10)+Random.Range(0,10)+Random.Range(0,10);
 			PlayerPrefs.SetString ("name", sname);
 		}
 		namePlayer.GetComponent<Text> ().text = PlayerPrefs.GetString("name", string.Empty);
@@ -633,12 +633,12 @@ public class Controller : MonoBehaviour {
 			text01b = "SANS OMBRES";
 			text02 = "AVEC SONS";
 			text02b = "SANS SONS";
-			text03 = "OBTENEZ POUR "; ;
+			text03 = "OBTENEZ POUR ";
 			text03b = " CREDITS";
 			text4 = " Credits disponibles";
 
 			text5 = "JOUEZ CETTE TABLE";
-			text5b = "OBTENEZ POUR "; ;
+			text5b = "OBTENEZ POUR ";
 			text5c = " CREDITS";
 			text6 = "ACHETEZ DES CREDITS POUR OBTENIR CETTE TABLE";
 
@@ -682,16 +682,16 @@ public class Controller : MonoBehaviour {
 			break;
 		
 		case "Spanish":
-			text01 = "SOMBRAS ON"; ;
+			text01 = "SOMBRAS ON";
 			text01b = "SOMBRAS OFF";
 			text02 = "SONIDO ON";
 			text02b = "SONIDO OFF";
-			text03 = "OBTENER POR "; ;
+			text03 = "OBTENER POR ";
 			text03b = " CREDITOS";
 			text4 = " Creditos disponibles";
 
 			text5 = "JUGAR ESTA MESA";
-			text5b = "OBTENER POR "; ;
+			text5b = "OBTENER POR ";
 			text5c = " CREDITOS";
 			text6 = "COMPRAR MAS CREDITOS PARA CONSEGUIR ESTA MESA";
 
@@ -718,7 +718,7 @@ public class Controller : MonoBehaviour {
 			textB3b = "GANAR 8 PUNTOS/CREDITOS";
 
 		
-			textC1 = "60 CREDITOS 0$ !!"; ;
+			textC1 = "60 CREDITOS 0$ !!";
 			textC1b = String.Empty;
 
 			textC2 = "140 CREDITOS 0$ !!";
@@ -735,16 +735,16 @@ public class Controller : MonoBehaviour {
 			break;
 
 		case "German":
-			text01 = "SCHATTEN EIN"; ;
+			text01 = "SCHATTEN EIN";
 			text01b = "SCHATTEN AUS";
 			text02 = "TON EIN";
 			text02b = "TON AUS";
-			text03 = "ERHALTEN FUR "; ;
+			text03 = "ERHALTEN FUR ";
 			text03b = " KREDITEN";
 			text4 = " Krediten verfugbar";
 
 			text5 = "AN DIESEM TISCH SPIELEN";
-			text5b = "ERHALTEN FUR "; ;
+			text5b = "ERHALTEN FUR ";
 			text5c = " KREDITEN";
 			text6 = "KAUFEN SIE MEHR KREDITEN, DIESE TABELLE ZU ERHALTEN";
 
@@ -755,7 +755,7 @@ public class Controller : MonoBehaviour {
 			textA2b = string.Empty;
 
 			textA3 = "EIN VIDEO ANSEHEN";
-			textA3b = "10 KREDITEN FUR VOLLSTANDIG ANGESEHENE WERBUNG"; ;
+			textA3b = "10 KREDITEN FUR VOLLSTANDIG ANGESEHENE WERBUNG";
 			textA3c = "BITTE WARTEN, VIDEO WIRD GELADEN";
 			textA3d = "MAX 6 VIDEOS TAGLICH";
 
@@ -771,7 +771,7 @@ public class Controller : MonoBehaviour {
 			textB3b = "8 PUNKTE/KREDITEN GEWINNEN";
 
 		
-			textC1 = "60 KREDITEN 0$ !!"; ;
+			textC1 = "60 KREDITEN 0$ !!";
 			textC1b = String.Empty;
 
 			textC2 = "140 KREDITEN 0$ !!";
@@ -781,23 +781,23 @@ public class Controller : MonoBehaviour {
 			textC3b = "BESTER WERT!!!";
 
 			textD1 = "GERATE GEWINNT";
-			textD2 = "SIE GEWINNEN !!!"; ;
+			textD2 = "SIE GEWINNEN !!!";
 			textD2a = "Sie punkten ";
 			textD2b = " Punkte und ";
 			textD2c = " Credits";
 			break;
 
 		case "Italian":
-			text01 = "OMBRE SÌ"; ;
+			text01 = "OMBRE SÌ";
 			text01b = "OMBRE NO";
 			text02 = "AUDIO SI";
 			text02b = "AUDIO NO";
-			text03 = "OTTIENI PER "; ;
+			text03 = "OTTIENI PER ";
 			text03b = " CREDITI";
 			text4 = " Crediti disponibili";
 
 			text5 = "GIOCA SU QUESTO CAMPO";
-			text5b = "OTTIENI PER "; ;
+			text5b = "OTTIENI PER ";
 			text5c = " CREDITI";
 			text6 = "COMPRA PIU CREDITI PER RICEVERE QUESTO CAMPO";
 
@@ -808,7 +808,7 @@ public class Controller : MonoBehaviour {
 			textA2b = string.Empty;
 
 			textA3 = "GUARDA UN VIDEO";
-			textA3b = "SE LO GUARDI TUTTO RICEVI 10 CREDITI"; ;
+			textA3b = "SE LO GUARDI TUTTO RICEVI 10 CREDITI";
 			textA3c = "ATTENDI IL CARICAMENTO DEL VIDEO";
 			textA3d = "MAX 6 VIDEO AL GIORNO";
 
@@ -824,7 +824,7 @@ public class Controller : MonoBehaviour {
 			textB3b = "VITTORIA DA 8 PUNTI/CREDITI";
 
 		
-			textC1 = "60 CREDITI A 0$ !!"; ;
+			textC1 = "60 CREDITI A 0$ !!";
 			textC1b = String.Empty;
 
 			textC2 = "140 CREDITI A 0$ !!";
@@ -834,23 +834,23 @@ public class Controller : MonoBehaviour {
 			textC3b = "MIGLIORE OFFERTA!!!";
 
 			textD1 = "DISPOSITIVO VINTO";
-			textD2 = "SI VINCE !!!"; ;
+			textD2 = "SI VINCE !!!";
 			textD2a = "ti segnali ";
 			textD2b = " punti e ";
 			textD2c = " crediti";
 			break;
 		
 		default:
-			text01 = "SHADOWS ON"; ;
+			text01 = "SHADOWS ON";
 			text01b = "SHADOWS OFF";
 			text02 = "SOUND ON";
 			text02b = "SOUND OFF";
-			text03 = "GET FOR "; ;
+			text03 = "GET FOR ";
 			text03b = " CREDITS";
 			text4 = " Credits Available";
 
 			text5 = "PLAY THIS TABLE";
-			text5b = "GET FOR "; ;
+			text5b = "GET FOR ";
 			text5c = " CREDITS";
 			text6 = "BUY MORE CREDITS TO GET THIS TABLE";
 
@@ -861,7 +861,7 @@ public class Controller : MonoBehaviour {
 			textA2b = string.Empty;
 
 			textA3 = "WATCH A VIDEO";
-			textA3b = "VIEW COMPLETED GET 10 CREDITS"; ;
+			textA3b = "VIEW COMPLETED GET 10 CREDITS";
 			textA3c = "WAIT VIDEO IS LOADED";
 			textA3d = "MAX 6 VIDEOS PER DAY";
 
@@ -877,7 +877,7 @@ public class Controller : MonoBehaviour {
 			textB3b = "8 POINTS/CREDITS WIN";
 
 		
-			textC1 = "60 CREDITS 0$ !!"; ;
+			textC1 = "60 CREDITS 0$ !!";
 			textC1b = String.Empty;
 
 			textC2 = "140 CREDITS 0$ !!";
@@ -887,7 +887,7 @@ public class Controller : MonoBehaviour {
 			textC3b = "BEST VALUE !!!";
 
 			textD1 = "DEVICE WINS";
-			textD2 = "YOU WIN !!!"; ;
+			textD2 = "YOU WIN !!!";
 			textD2a = "you score ";
 			textD2b = " points and ";
 			textD2c = " credits";
