@@ -15,7 +15,6 @@ using System;
 using UnityEngine.SceneManagement;
 
 using SimpleFirebaseUnity;
-using c = SimpleFirebaseUnity.FirebaseParam;
 
 
 /// <summary>
@@ -323,7 +322,7 @@ public class LeaderController : MonoBehaviour
 			clear = true;
 		}							
 
-		this.firebase.Child(this.gameName, true).GetValue(c.Empty.OrderByChild("c").StartAt(country + "00000").EndAt(country + "99999").LimitToFirst(limit));
+		this.firebase.Child(this.gameName, true).GetValue(FirebaseParam.Empty.OrderByChild("c").StartAt(country + "00000").EndAt(country + "99999").LimitToFirst(limit));
 
    }
    
@@ -333,7 +332,7 @@ public class LeaderController : MonoBehaviour
 		dbCc = country;
 		
 
-		this.firebase.Child(this.gameName, true).GetValue(c.Empty.OrderByChild("c").EqualTo("country").OrderByChild("n").EqualTo(name));
+		this.firebase.Child(this.gameName, true).GetValue(FirebaseParam.Empty.OrderByChild("c").EqualTo("country").OrderByChild("n").EqualTo(name));
 
    }
    
