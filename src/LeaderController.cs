@@ -182,13 +182,13 @@ public class LeaderController : MonoBehaviour
             switch (UnityEngine.Random.Range(0, 3))
             {
                 case 0:
-                    c = (char)((int)'0' + UnityEngine.Random.Range(0, 10));
+                    c = (char)('0' + UnityEngine.Random.Range(0, 10));
                     break;
                 case 1:
-                    c = (char)((int)'a' + UnityEngine.Random.Range(0, 26));
+                    c = (char)('a' + UnityEngine.Random.Range(0, 26));
                     break;
                 case 2:
-                    c = (char)((int)'A' + UnityEngine.Random.Range(0, 26));
+                    c = (char)('A' + UnityEngine.Random.Range(0, 26));
                     break;
             }
             newId += c.ToString();
