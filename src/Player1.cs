@@ -235,8 +235,7 @@ public class Player1 : MonoBehaviour {
 
         // A human shoots unless it is the computer's turn in a one-player game.
         if (!isP2 || nplayer == 2) {
-            List<Touch> l=new List<Touch>();
-            l = InputHelper.GetTouches();
+            List<Touch> l = InputHelper.GetTouches();
             if(l.Count==0)
                 l = new List<Touch>(Input.touches);
 
