@@ -229,7 +229,7 @@ public class Controller : MonoBehaviour {
 	/// Static, so it survives the scene reload below; it is what lets the reload happen only once
 	/// per process.
 	/// </summary>
-	private static int kij = 0;
+	private static int reloads = 0;
 
 	/// <summary>
 	/// Reloads the next rewarded video as soon as one closes, and on the main menu shows the
@@ -253,8 +253,8 @@ public class Controller : MonoBehaviour {
 		// The first Awake in a run reloads the "work" scene once. ZAwake still runs in this
 		// instance, so its side effects (name creation, rating counter) can happen twice on first
 		// launch.
-		if (kij == 0) {
-			kij=1;
+		if (reloads == 0) {
+			reloads=1;
 			SceneManager.LoadScene ("work");
 		}
 		ZAwake ();
