@@ -68,7 +68,7 @@ public class Player1 : MonoBehaviour {
     private float endtime = 0;
     public AudioClip[] ballSound;
     public AudioClip clap, circleSound;
-    AudioSource a;
+    AudioSource audioSource;
     private string interid;
     InterstitialAd interstitial;
     /// <summary>
@@ -102,8 +102,8 @@ public class Player1 : MonoBehaviour {
         // In two-player games only a player 1 win counts toward "nwon"; a player 2 win or draw
         // only adds to "nplayed".
         if (nplayer == 2) {
-            a.volume = .7f;
-            a.PlayOneShot(clap);
+            audioSource.volume = .7f;
+            audioSource.PlayOneShot(clap);
             if (tsc1Total > tsc2Total) {
                 twinner.text = "Player 1 Wins !!";
                 PlayerPrefs.SetInt("nwon", PlayerPrefs.GetInt("nwon", 0) + 1);
@@ -113,8 +113,8 @@ public class Player1 : MonoBehaviour {
 
         } else {
             if (tsc1Total > tsc2Total) {
-                a.volume = .7f;
-                a.PlayOneShot(clap);
+                audioSource.volume = .7f;
+                audioSource.PlayOneShot(clap);
                 twinner.text = "You Win, Congratulations !!";
                 PlayerPrefs.SetInt("nwon",PlayerPrefs.GetInt("nwon",0)+1);
 
@@ -144,7 +144,7 @@ public class Player1 : MonoBehaviour {
         if (nplayer == 1 && Random.Range(0,2) == 0)
             mali2 = Random.Range(0,6);
         else if (nplayer == 1) mali2 = 0;
-        a = GameObject.Find("Player1").GetComponent<AudioSource>();
+        audioSource = GameObject.Find("Player1").GetComponent<AudioSource>();
         for (int i = 0;i < 6;i++) {
             scs1[i] = 0;
             scs2[i] = 0;
