@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on that need no scene.</summary>
+/// <summary>Rank estimate, mouse touches and screen scaling, which need no scene.</summary>
 public class RulesTests : GameTest
 {
 	private static LeaderController Board(int rows)
