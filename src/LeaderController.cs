@@ -988,7 +988,7 @@ public class LeaderController : MonoBehaviour
 		double d1 = (score + 10f) / refScore * 1.225f;
 		d1 = ((d1 + 0.23f) * (d1 + 0.495f));
 		// Values at or above the first constant are replaced by the second, so d1 never reaches 1.
-		d1 = d1 < 0.98457497358322144 ? d1 : 0.98754501342773438;
+		d1 = d1 < 0.984575f ? d1 : 0.987545f;
 		rank = userCount - (int) (d1 * userCount);
 		rank = rank + 60;
 
