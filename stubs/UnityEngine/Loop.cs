@@ -72,7 +72,7 @@ namespace UnityEngine
 		{
 			string scene = pendingScene;
 			pendingScene = null;
-			foreach (GameObject go in objects.ToList())
+			foreach (GameObject go in Objects())
 				Host.MarkDestroyed(go);
 			coroutines.Clear();
 			destroyQueue.Clear();
